@@ -14,13 +14,13 @@ namespace BetterInvestigatorAI.Postfixes
 
             // Default difficulty 2 keeps the multiplier at 1.0; 0 gives 0.85, 1 gives 0.95, 3
             // gives 1.125, and any other value also stays at 1.0.
-            float logicalConstant = 1f;
-            if (Plugin.instance.difficulty.Value == 0) logicalConstant -= .15f;
-            if (Plugin.instance.difficulty.Value == 1) logicalConstant -= .05f;
-            if (Plugin.instance.difficulty.Value == 3) logicalConstant += .125f;
+            float multiplier = 1f;
+            if (Plugin.instance.difficulty.Value == 0) multiplier -= .15f;
+            if (Plugin.instance.difficulty.Value == 1) multiplier -= .05f;
+            if (Plugin.instance.difficulty.Value == 3) multiplier += .125f;
 
             // A single buff instance is added to all eight stats below.
-            BuffFloat multiplierPercentBuff = new BuffFloat(BuffTypes.MultiplierPercent, logicalConstant);
+            BuffFloat multiplierPercentBuff = new BuffFloat(BuffTypes.MultiplierPercent, multiplier);
             __instance.Bravery.AddBuff(multiplierPercentBuff);
             __instance.Endurance.AddBuff(multiplierPercentBuff);
             __instance.Exploration.AddBuff(multiplierPercentBuff);

@@ -28,10 +28,10 @@ namespace BetterInvestigatorAI.Prefixes
                 MethodInfo GetCount = spawnListType.GetProperty("Count").GetGetMethod();
                 PropertyInfo GetSpawn = spawnListType.GetProperty("Item");
                 int count = (int)GetCount.Invoke(spawnList, null);
-                Type spawn = AccessTools.TypeByName("PlayerSpawnData");
-                FieldInfo clothing = spawn.GetField("clothing", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo team = spawn.GetField("team", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo spawnPoint = spawn.GetField("spawnPoint", BindingFlags.NonPublic | BindingFlags.Instance);
+                Type spawnDataType = AccessTools.TypeByName("PlayerSpawnData");
+                FieldInfo clothing = spawnDataType.GetField("clothing", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo team = spawnDataType.GetField("team", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo spawnPoint = spawnDataType.GetField("spawnPoint", BindingFlags.NonPublic | BindingFlags.Instance);
                 List<CharacterDefinition> players = new List<CharacterDefinition>();
                 byte spawnIndex = 0;
                 int humans = 0;
